@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using System.Data.SqlClient;
+using System.Configuration;
 using System.Data;
 
 namespace rentals
@@ -17,7 +18,7 @@ namespace rentals
 
         protected void signin_Click1(object sender, EventArgs e)
         {
-            SqlConnection con = new SqlConnection(@"Data Source = dbserver.example\SQLEXPRESS; Initial Catalog = rentals; Integrated Security = True");            
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);            
             con.Open();
             SqlCommand cmd = new SqlCommand("SELECT * FROM USERS WHERE username = @username AND password = @password", con);
             cmd.Parameters.AddWithValue("@username", username.Text);

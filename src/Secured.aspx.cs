@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 using System.IO;
 
 using System.Data.SqlClient;
+using System.Configuration;
 using System.Data;
 
 namespace rentals
@@ -22,7 +23,7 @@ namespace rentals
             {
                 if((string)Session["view"] == "view")
                 {
-                    using (SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True"))
+                    using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
                     {
                         con.Open();
 
@@ -62,7 +63,7 @@ namespace rentals
                 {
                     Session["download"] = null;
                     
-                    using (SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True"))
+                    using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
                     {
                         con.Open();
                         SqlCommand cmd3 = new SqlCommand("SELECT * FROM document WHERE Id = @id", con);
@@ -84,7 +85,7 @@ namespace rentals
                 }
                 else if((string)Session["delete"] == "delete")
                 {
-                    using (SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True"))
+                    using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
                     {
                         con.Open();
 
@@ -108,7 +109,7 @@ namespace rentals
 
         private bool Checkpassword()
         {
-            using (SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True"))
+            using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
             {
                 con.Open();
 

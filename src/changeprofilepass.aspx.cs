@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using System.Data.SqlClient;
+using System.Configuration;
 
 namespace rentals
 {
@@ -14,7 +15,7 @@ namespace rentals
         {
             if (!IsPostBack)
             {
-                SqlConnection con1 = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+                SqlConnection con1 = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
                 con1.Open();
 
                 SqlCommand cmd1 = new SqlCommand("select * from user_details where username = @username", con1);
@@ -32,7 +33,7 @@ namespace rentals
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
             con.Open();
             SqlCommand cmd = new SqlCommand("SELECT * FROM user_details where username = @username", con);
             cmd.Parameters.AddWithValue("@username", username.Text);
@@ -71,7 +72,7 @@ namespace rentals
 
         public void change()
         {
-            SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
             con.Open();
             if (Checkpassword())
             {

@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using System.Data.SqlClient;
+using System.Configuration;
 
 namespace rentals
 {
@@ -14,7 +15,7 @@ namespace rentals
         {
             if (!IsPostBack)
             {
-                SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");            
+                SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);            
                 con.Open();
                 SqlCommand cmd = new SqlCommand("select * from user_details where username = @username", con);
                 cmd.Parameters.AddWithValue("@username", Session["username"]);
@@ -34,7 +35,7 @@ namespace rentals
 
         protected void Button1_Click(object sender, EventArgs e)
         {
-            SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
             con.Open();
 
             SqlCommand cmd = new SqlCommand("UPDATE user_details SET name = @name, dob = @dob, gender = @gender, email = @email WHERE username = @username", con);

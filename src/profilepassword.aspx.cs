@@ -5,6 +5,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
 using System.Data.SqlClient;
+using System.Configuration;
 
 namespace rentals
 {
@@ -19,7 +20,7 @@ namespace rentals
         {
             if (Checkpassword())
             {
-                SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+                SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
                 con.Open();
 
                 SqlCommand cmd = new SqlCommand("UPDATE user_details SET profile_password = @profilepassword where username = @username", con);

@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 
 using System.Data;
 using System.Data.SqlClient;
+using System.Configuration;
 
 namespace rentals
 {
@@ -18,7 +19,7 @@ namespace rentals
 
         protected void register_Click(object sender, EventArgs e)
         {
-            SqlConnection con = new SqlConnection(@"Data Source = dbserver.example\SQLEXPRESS; Initial Catalog = rentals; Integrated Security = True");
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
             con.Open();
             
             
@@ -58,7 +59,7 @@ namespace rentals
         {
             bool flag = false;
 
-            SqlConnection con = new SqlConnection(@"Data Source = dbserver.example\SQLEXPRESS; Initial Catalog = rentals; Integrated Security = True");
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
             SqlCommand cmd = new SqlCommand("select * from users where Username = @username", con);
             cmd.Parameters.AddWithValue("@username", username.Text);
             SqlDataAdapter sda = new SqlDataAdapter();

@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using System.Data.SqlClient;
+using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Diagnostics;
@@ -17,7 +18,7 @@ namespace rentals
         {
             if (!IsPostBack)
             {
-                SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+                SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
                 con.Open();
                 SqlCommand cmd = new SqlCommand("select * from user_details where username = @username", con);
                 cmd.Parameters.AddWithValue("@username", Session["username"]);
@@ -41,7 +42,7 @@ namespace rentals
         {
             GridView1.Visible = true;
 
-            SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
             con.Open();
 
             SqlCommand cmd = new SqlCommand("SELECT * FROM document WHERE user_id = @userid", con);
@@ -92,7 +93,7 @@ namespace rentals
                         BinaryReader br = new BinaryReader(fs);
                         Byte[] bytes = br.ReadBytes((Int32)fs.Length);
 
-                        SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+                        SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
                         con.Open();
 
                         SqlCommand cmd = new SqlCommand("insert into document (user_id, file_name, type, protection, data) values (@userid, @Name, @type, @protection, @Data)", con);
@@ -124,7 +125,7 @@ namespace rentals
         {
             int id = Convert.ToInt32((sender as LinkButton).CommandArgument);
 
-            SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
             con.Open();
 
             SqlCommand cmd = new SqlCommand("SELECT protection FROM document WHERE Id = @id", con);
@@ -163,7 +164,7 @@ namespace rentals
         {
             int id = Convert.ToInt32((sender as LinkButton).CommandArgument);
             
-            SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
             con.Open();
 
             SqlCommand cmd = new SqlCommand("SELECT protection FROM document WHERE Id = @id", con);
@@ -193,7 +194,7 @@ namespace rentals
         {
             int id = Convert.ToInt32((sender as LinkButton).CommandArgument);
 
-            SqlConnection con = new SqlConnection(@"Data Source=dbserver.example\SQLEXPRESS;Initial Catalog=rentals;Integrated Security=True");
+            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
             con.Open();
 
             SqlCommand cmd = new SqlCommand("SELECT protection FROM document WHERE Id = @id", con);
