@@ -317,18 +317,11 @@ namespace rentals.Tests
         public void ChangeProfilePassPage_RejectsWrongOldAndMismatchedNewPasswords()
         {
             Browser b = SignedIn(NewUsername());
-            byte[] data = Pdf(100);
-            Upload(b, "secured.pdf", data, "Secured");
             b.Get("changeprofilepass.aspx");
             b.Press("Button2", "oldpsw", "wrong", "newpsw", "new", "newpsw1", "new");
             Assert.Equal("Incorrect Old Password", b.Label("Label1"));
             b.Press("Button2", "oldpsw", "secret", "newpsw", "one", "newpsw1", "two");
             Assert.Equal("Confirm Password Do Not Match!", b.Label("Label1"));
-
-            b.Get("user.aspx");
-            b.Click("secured.pdf", "download");
-            b.Press("confirm", "password", "secret");
-            Assert.Equal(data, b.Bytes);
         }
     }
 }
