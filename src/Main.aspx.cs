@@ -20,16 +20,15 @@ namespace rentals
         {
             SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);            
             con.Open();
-            SqlCommand cmd = new SqlCommand("SELECT * FROM USERS WHERE username = @username AND password = @password", con);
+            SqlCommand cmd = new SqlCommand("SELECT * FROM USERS WHERE username = @username", con);
             cmd.Parameters.AddWithValue("@username", username.Text);
-            cmd.Parameters.AddWithValue("@password", psw.Text);
             cmd.ExecuteNonQuery();
 
             SqlDataAdapter sda = new SqlDataAdapter(cmd);
             DataTable dt = new DataTable();
             sda.Fill(dt);
 
-            if (dt.Rows.Count > 0)
+            if (dt.Rows.Count > 0 && PasswordHash.Verify(psw.Text, dt.Rows[0]["password"].ToString()))
             {
                 Session["username"] = username.Text;
                 Response.Redirect("user.aspx");

@@ -123,7 +123,7 @@ namespace rentals
                 if (dt.Rows.Count > 0)
                 {
                     string pass = dt.Rows[0]["profile_password"].ToString();
-                    if(pass == password.Text)
+                    if(PasswordHash.Verify(password.Text, pass))
                     {
                         return true;
                     }

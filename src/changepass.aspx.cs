@@ -43,7 +43,7 @@ namespace rentals
             if (dr.Read())
             {
                 string oldpass = dr["password"].ToString();
-                if (oldpass != oldpsw.Text)
+                if (!PasswordHash.Verify(oldpsw.Text, oldpass))
                 {
                     Label1.Text = "Incorrect Old Password";
                     oldpsw.Text = newpsw.Text = newpsw1.Text = "";
@@ -78,7 +78,7 @@ namespace rentals
             {
                 SqlCommand cmd = new SqlCommand("UPDATE users SET Password = @password WHERE Username = @username", con);
                 cmd.Parameters.AddWithValue("@username", username.Text);
-                cmd.Parameters.AddWithValue("@password", newpsw.Text);
+                cmd.Parameters.AddWithValue("@password", PasswordHash.Hash(newpsw.Text));
                 cmd.ExecuteNonQuery();
                 Label1.Text = "Password Changed Successfully!";
                 oldpsw.Text = newpsw.Text = newpsw1.Text = "";

@@ -43,7 +43,7 @@ namespace rentals
             if (dr.Read())
             {
                 string oldpass = dr["profile_password"].ToString();
-                if (oldpass != oldpsw.Text)
+                if (!PasswordHash.Verify(oldpsw.Text, oldpass))
                 {
                     Label1.Text = "Incorrect Old Password";
                     oldpsw.Text = newpsw.Text = newpsw1.Text = "";
@@ -78,7 +78,7 @@ namespace rentals
             {
                 SqlCommand cmd = new SqlCommand("UPDATE user_details SET profile_password = @password WHERE username = @username", con);
                 cmd.Parameters.AddWithValue("@username", username.Text);
-                cmd.Parameters.AddWithValue("@password", newpsw.Text);
+                cmd.Parameters.AddWithValue("@password", PasswordHash.Hash(newpsw.Text));
                 cmd.ExecuteNonQuery();
 
                 Label1.Text = "Password Changed Successfully!";

@@ -25,7 +25,7 @@ namespace rentals
 
                 SqlCommand cmd = new SqlCommand("UPDATE user_details SET profile_password = @profilepassword where username = @username", con);
                 cmd.Parameters.AddWithValue("@username", Session["user"]);
-                cmd.Parameters.AddWithValue("@profilepassword", p1.Text);
+                cmd.Parameters.AddWithValue("@profilepassword", PasswordHash.Hash(p1.Text));
                 cmd.ExecuteNonQuery();
 
                 con.Close();

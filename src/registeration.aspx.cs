@@ -34,7 +34,7 @@ namespace rentals
                 cmd.Parameters.AddWithValue("@dob", date.Text);
                 cmd.Parameters.AddWithValue("@gender", gender.Text);
                 cmd.Parameters.AddWithValue("@username", username.Text);
-                cmd.Parameters.AddWithValue("@password", p1.Text);
+                cmd.Parameters.AddWithValue("@password", PasswordHash.Hash(p1.Text));
                 cmd.ExecuteNonQuery();
 
                 SqlCommand cmd1 = new SqlCommand("insert into user_details(name, username, dob, gender) values (@name, @username, @dob, @gender)", con);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace rentals.Tests
@@ -22,6 +23,26 @@ namespace rentals.Tests
             random.NextBytes(data);
             "%PDF-1.4\n"u8.CopyTo(data);
             return data;
+        }
+
+        static string Root()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "run.sh")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            }
+            return root;
+        }
+
+        // What the database that `./run.sh test` serves holds in a column of the user's row.
+        static string Stored(string sql, string username)
+        {
+            using var db = new SqliteConnection("Data Source=" + Path.Combine(Root(), ".run", "test.db"));
+            db.Open();
+            var cmd = new SqliteCommand(sql, db);
+            cmd.Parameters.AddWithValue("$username", username);
+            return (string)cmd.ExecuteScalar();
         }
 
         static void RegisterUser(Browser b, string username, string name = "Ann Lee", string password = "pass")
@@ -58,6 +79,7 @@ namespace rentals.Tests
             string username = NewUsername();
             RegisterUser(b, username, "Ann Lee");
             Assert.Equal("profilepassword.aspx", b.Page);
+            Assert.NotEqual("pass", Stored("SELECT Password FROM users WHERE Username = $username", username));
 
             SignInUser(b, username);
             Assert.Equal("user.aspx", b.Page);
@@ -73,6 +95,7 @@ namespace rentals.Tests
             b.Press("confirm", "p1", "first", "p2", "first");
             Assert.StartsWith("Profile Password Set Successfully!", b.Label("Label1"));
             Assert.Contains("content=\"3;url=Main.aspx\"", b.Html);
+            Assert.NotEqual("first", Stored("SELECT profile_password FROM user_details WHERE username = $username", username));
 
             SignInUser(b, username);
             b.Get("changeprofilepass.aspx");
@@ -161,13 +184,7 @@ namespace rentals.Tests
             Assert.Equal("application/pdf", b.Response.Content.Headers.ContentType.MediaType);
             Assert.Equal("inline", b.Response.Content.Headers.ContentDisposition.DispositionType);
             Assert.Equal(secured, b.Bytes);
-
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "run.sh")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/'));
-            }
-            Assert.Equal(secured, File.ReadAllBytes(Path.Combine(root, "src", "App_Data", fileName)));
+            Assert.Equal(secured, File.ReadAllBytes(Path.Combine(Root(), "src", "App_Data", fileName)));
         }
 
         [Fact]
@@ -213,6 +230,7 @@ namespace rentals.Tests
             Assert.Equal(username, b.Label("username"));
             b.Press("Button2", "oldpsw", "pass", "newpsw", "renewed", "newpsw1", "renewed");
             Assert.Equal("Password Changed Successfully!", b.Label("Label1"));
+            Assert.NotEqual("renewed", Stored("SELECT Password FROM users WHERE Username = $username", username));
 
             SignInUser(b, username, "pass");
             Assert.Equal("Invalid Username or Password!", b.Label("Label1"));
@@ -223,12 +241,14 @@ namespace rentals.Tests
         [Fact]
         public void ChangeProfilePassword()
         {
-            Browser b = SignedIn(NewUsername());
+            string username = NewUsername();
+            Browser b = SignedIn(username);
             byte[] data = Pdf(100);
             Upload(b, "secured.pdf", data, "Secured");
             b.Get("changeprofilepass.aspx");
             b.Press("Button2", "oldpsw", "secret", "newpsw", "hidden", "newpsw1", "hidden");
             Assert.Equal("Password Changed Successfully!", b.Label("Label1"));
+            Assert.NotEqual("hidden", Stored("SELECT profile_password FROM user_details WHERE username = $username", username));
 
             b.Get("user.aspx");
             b.Click("secured.pdf", "download");

@@ -3,7 +3,7 @@ CREATE TABLE users (
     Date_of_Birth nvarchar(50),
     Gender nvarchar(10),
     Username nvarchar(50),
-    Password nvarchar(50)
+    Password nvarchar(100)
 );
 
 CREATE TABLE user_details (
@@ -13,7 +13,7 @@ CREATE TABLE user_details (
     dob nvarchar(50),
     gender nvarchar(10),
     email nvarchar(50),
-    profile_password nvarchar(50)
+    profile_password nvarchar(100)
 );
 
 CREATE TABLE document (
