@@ -18,27 +18,29 @@ namespace rentals
 
         protected void signin_Click1(object sender, EventArgs e)
         {
-            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);            
-            con.Open();
-            SqlCommand cmd = new SqlCommand("SELECT * FROM USERS WHERE username = @username", con);
-            cmd.Parameters.AddWithValue("@username", username.Text);
-            cmd.ExecuteNonQuery();
-
-            SqlDataAdapter sda = new SqlDataAdapter(cmd);
-            DataTable dt = new DataTable();
-            sda.Fill(dt);
-
-            if (dt.Rows.Count > 0 && PasswordHash.Verify(psw.Text, dt.Rows[0]["password"].ToString()))
+            using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
             {
-                Session["username"] = username.Text;
-                Response.Redirect("user.aspx");
+                con.Open();
+                SqlCommand cmd = new SqlCommand("SELECT * FROM USERS WHERE username = @username", con);
+                cmd.Parameters.AddWithValue("@username", username.Text);
+                cmd.ExecuteNonQuery();
+
+                SqlDataAdapter sda = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                sda.Fill(dt);
+
+                if (dt.Rows.Count > 0 && PasswordHash.Verify(psw.Text, dt.Rows[0]["password"].ToString()))
+                {
+                    Session["username"] = username.Text;
+                    Response.Redirect("user.aspx");
+                }
+                else
+                {
+                    Label1.Text = "Invalid Username or Password!";
+                    Label1.ForeColor = System.Drawing.Color.Red;
+                }
+                con.Close();
             }
-            else
-            {
-                Label1.Text = "Invalid Username or Password!";
-                Label1.ForeColor = System.Drawing.Color.Red;
-            }
-            con.Close();
         }
     }
 }

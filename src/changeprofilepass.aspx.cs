@@ -33,28 +33,30 @@ namespace rentals
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
-            con.Open();
-            SqlCommand cmd = new SqlCommand("SELECT * FROM user_details where username = @username", con);
-            cmd.Parameters.AddWithValue("@username", username.Text);
-            cmd.ExecuteNonQuery();
-
-            SqlDataReader dr = cmd.ExecuteReader();
-            if (dr.Read())
+            using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
             {
-                string oldpass = dr["profile_password"].ToString();
-                if (!PasswordHash.Verify(oldpsw.Text, oldpass))
-                {
-                    Label1.Text = "Incorrect Old Password";
-                    oldpsw.Text = newpsw.Text = newpsw1.Text = "";
-                    oldpsw.Focus();
-                }
-                else
-                {
-                    change();
-                }
+                con.Open();
+                SqlCommand cmd = new SqlCommand("SELECT * FROM user_details where username = @username", con);
+                cmd.Parameters.AddWithValue("@username", username.Text);
+                cmd.ExecuteNonQuery();
 
-                con.Close();
+                SqlDataReader dr = cmd.ExecuteReader();
+                if (dr.Read())
+                {
+                    string oldpass = dr["profile_password"].ToString();
+                    if (!PasswordHash.Verify(oldpsw.Text, oldpass))
+                    {
+                        Label1.Text = "Incorrect Old Password";
+                        oldpsw.Text = newpsw.Text = newpsw1.Text = "";
+                        oldpsw.Focus();
+                    }
+                    else
+                    {
+                        change();
+                    }
+
+                    con.Close();
+                }
             }
         }
 

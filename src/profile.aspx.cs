@@ -35,18 +35,20 @@ namespace rentals
 
         protected void Button1_Click(object sender, EventArgs e)
         {
-            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
-            con.Open();
+            using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
+            {
+                con.Open();
 
-            SqlCommand cmd = new SqlCommand("UPDATE user_details SET name = @name, dob = @dob, gender = @gender, email = @email WHERE username = @username", con);
-            cmd.Parameters.AddWithValue("@username", Session["username"]);
-            cmd.Parameters.AddWithValue("@name", name.Text);
-            cmd.Parameters.AddWithValue("dob", dob.Text);
-            cmd.Parameters.AddWithValue("gender", gender.Text);
-            cmd.Parameters.AddWithValue("@email", email.Text);
-            cmd.ExecuteNonQuery();
+                SqlCommand cmd = new SqlCommand("UPDATE user_details SET name = @name, dob = @dob, gender = @gender, email = @email WHERE username = @username", con);
+                cmd.Parameters.AddWithValue("@username", Session["username"]);
+                cmd.Parameters.AddWithValue("@name", name.Text);
+                cmd.Parameters.AddWithValue("dob", dob.Text);
+                cmd.Parameters.AddWithValue("gender", gender.Text);
+                cmd.Parameters.AddWithValue("@email", email.Text);
+                cmd.ExecuteNonQuery();
 
-            con.Close();
+                con.Close();
+            }
 
             Label1.Text = "Details Updated Successfully!";
         }

@@ -19,40 +19,42 @@ namespace rentals
 
         protected void register_Click(object sender, EventArgs e)
         {
-            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
-            con.Open();
-            
-            
-            if (Checkusername())
+            using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
             {
-                Label1.Text = "Username Unavailable!";
-            }
-            else if (Checkpassword())
-            {
-                SqlCommand cmd = new SqlCommand("insert into users(Name, Date_of_Birth, Gender, Username, Password) values (@name, @dob, @gender, @username, @password)", con);
-                cmd.Parameters.AddWithValue("@name", name.Text);
-                cmd.Parameters.AddWithValue("@dob", date.Text);
-                cmd.Parameters.AddWithValue("@gender", gender.Text);
-                cmd.Parameters.AddWithValue("@username", username.Text);
-                cmd.Parameters.AddWithValue("@password", PasswordHash.Hash(p1.Text));
-                cmd.ExecuteNonQuery();
+                con.Open();
 
-                SqlCommand cmd1 = new SqlCommand("insert into user_details(name, username, dob, gender) values (@name, @username, @dob, @gender)", con);
-                cmd1.Parameters.AddWithValue("@name", name.Text);
-                cmd1.Parameters.AddWithValue("@username", username.Text);
-                cmd1.Parameters.AddWithValue("@dob", date.Text);
-                cmd1.Parameters.AddWithValue("@gender", gender.Text);
-                cmd1.ExecuteNonQuery();
 
-                Session["user"] = username.Text;
-                Response.Redirect("profilepassword.aspx");
+                if (Checkusername())
+                {
+                    Label1.Text = "Username Unavailable!";
+                }
+                else if (Checkpassword())
+                {
+                    SqlCommand cmd = new SqlCommand("insert into users(Name, Date_of_Birth, Gender, Username, Password) values (@name, @dob, @gender, @username, @password)", con);
+                    cmd.Parameters.AddWithValue("@name", name.Text);
+                    cmd.Parameters.AddWithValue("@dob", date.Text);
+                    cmd.Parameters.AddWithValue("@gender", gender.Text);
+                    cmd.Parameters.AddWithValue("@username", username.Text);
+                    cmd.Parameters.AddWithValue("@password", PasswordHash.Hash(p1.Text));
+                    cmd.ExecuteNonQuery();
 
+                    SqlCommand cmd1 = new SqlCommand("insert into user_details(name, username, dob, gender) values (@name, @username, @dob, @gender)", con);
+                    cmd1.Parameters.AddWithValue("@name", name.Text);
+                    cmd1.Parameters.AddWithValue("@username", username.Text);
+                    cmd1.Parameters.AddWithValue("@dob", date.Text);
+                    cmd1.Parameters.AddWithValue("@gender", gender.Text);
+                    cmd1.ExecuteNonQuery();
+
+                    Session["user"] = username.Text;
+                    Response.Redirect("profilepassword.aspx");
+
+                }
+                else
+                {
+                    Label1.Text = "Passwords Do Not Match!";
+                }
+                con.Close();
             }
-            else
-            {
-                Label1.Text = "Passwords Do Not Match!";
-            }
-            con.Close();
         }
 
         private bool Checkusername()

@@ -93,16 +93,18 @@ namespace rentals
                         BinaryReader br = new BinaryReader(fs);
                         Byte[] bytes = br.ReadBytes((Int32)fs.Length);
 
-                        SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
-                        con.Open();
+                        using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
+                        {
+                            con.Open();
 
-                        SqlCommand cmd = new SqlCommand("insert into document (user_id, file_name, type, protection, data) values (@userid, @Name, @type, @protection, @Data)", con);
-                        cmd.Parameters.AddWithValue("@userid", userid.Text);
-                        cmd.Parameters.Add("@Name", SqlDbType.VarChar).Value = filename;
-                        cmd.Parameters.Add("@type", SqlDbType.VarChar).Value = type;
-                        cmd.Parameters.AddWithValue("@protection", RadioButtonList1.SelectedItem.Value.ToString());
-                        cmd.Parameters.Add("@Data", SqlDbType.Binary).Value = bytes;
-                        cmd.ExecuteNonQuery();
+                            SqlCommand cmd = new SqlCommand("insert into document (user_id, file_name, type, protection, data) values (@userid, @Name, @type, @protection, @Data)", con);
+                            cmd.Parameters.AddWithValue("@userid", userid.Text);
+                            cmd.Parameters.Add("@Name", SqlDbType.VarChar).Value = filename;
+                            cmd.Parameters.Add("@type", SqlDbType.VarChar).Value = type;
+                            cmd.Parameters.AddWithValue("@protection", RadioButtonList1.SelectedItem.Value.ToString());
+                            cmd.Parameters.Add("@Data", SqlDbType.Binary).Value = bytes;
+                            cmd.ExecuteNonQuery();
+                        }
                         Label1.ForeColor = System.Drawing.Color.Green;
                         Label1.Text = "File Uploaded Successfully";
                         
@@ -125,68 +127,72 @@ namespace rentals
         {
             int id = Convert.ToInt32((sender as LinkButton).CommandArgument);
 
-            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
-            con.Open();
+            using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
+            {
+                con.Open();
 
-            SqlCommand cmd = new SqlCommand("SELECT protection FROM document WHERE Id = @id", con);
-            cmd.Parameters.AddWithValue("@id", id);
-            cmd.ExecuteNonQuery();
-            SqlDataAdapter da = new SqlDataAdapter(cmd);
-            DataTable dt = new DataTable();
-            da.Fill(dt);
-            if(dt.Rows[0]["protection"].ToString() == "Secured")
-            {
-                Session["download"] = "download";
-                Session["id"] = id;
-                Response.Redirect("Secured.aspx");
-            }
-            else
-            {
-                SqlCommand cmd1 = new SqlCommand("SELECT * FROM document WHERE Id = @id", con);
-                cmd1.Parameters.AddWithValue("@id", id);
-                SqlDataReader dr = cmd1.ExecuteReader();
-                if (dr.Read())
+                SqlCommand cmd = new SqlCommand("SELECT protection FROM document WHERE Id = @id", con);
+                cmd.Parameters.AddWithValue("@id", id);
+                cmd.ExecuteNonQuery();
+                SqlDataAdapter da = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                da.Fill(dt);
+                if(dt.Rows[0]["protection"].ToString() == "Secured")
                 {
-                    Response.Clear();
-                    Response.Buffer = true;
-                    Response.ContentType = dr["type"].ToString();
-                    Response.AddHeader("content-disposition", "attachment;filename=" + dr["file_name"].ToString());
-                    Response.Charset = "";
-                    Response.Cache.SetCacheability(HttpCacheability.NoCache);
-                    Response.BinaryWrite((byte[])dr["data"]);
-                    Response.End();
+                    Session["download"] = "download";
+                    Session["id"] = id;
+                    Response.Redirect("Secured.aspx");
                 }
+                else
+                {
+                    SqlCommand cmd1 = new SqlCommand("SELECT * FROM document WHERE Id = @id", con);
+                    cmd1.Parameters.AddWithValue("@id", id);
+                    SqlDataReader dr = cmd1.ExecuteReader();
+                    if (dr.Read())
+                    {
+                        Response.Clear();
+                        Response.Buffer = true;
+                        Response.ContentType = dr["type"].ToString();
+                        Response.AddHeader("content-disposition", "attachment;filename=" + dr["file_name"].ToString());
+                        Response.Charset = "";
+                        Response.Cache.SetCacheability(HttpCacheability.NoCache);
+                        Response.BinaryWrite((byte[])dr["data"]);
+                        Response.End();
+                    }
+                }
+                con.Close();
             }
-            con.Close();
         }
 
         protected void delete_OnClick(object sender, EventArgs e)
         {
             int id = Convert.ToInt32((sender as LinkButton).CommandArgument);
             
-            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
-            con.Open();
+            using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
+            {
+                con.Open();
 
-            SqlCommand cmd = new SqlCommand("SELECT protection FROM document WHERE Id = @id", con);
-            cmd.Parameters.AddWithValue("@id", id);
-            cmd.ExecuteNonQuery();
-            SqlDataAdapter da = new SqlDataAdapter(cmd);
-            DataTable dt = new DataTable();
-            da.Fill(dt);
-            if (dt.Rows[0]["protection"].ToString() == "Secured")
-            {
-                Session["id"] = id;
-                Session["delete"] = "delete";
-                
-                Response.Redirect("Secured.aspx");
-            }
-            else
-            {
-                SqlCommand cmd1 = new SqlCommand("DELETE FROM document WHERE Id = @id", con);
-                cmd1.Parameters.AddWithValue("@id", id);
-                cmd1.ExecuteNonQuery();
-                con.Close();
-                view();
+                SqlCommand cmd = new SqlCommand("SELECT protection FROM document WHERE Id = @id", con);
+                cmd.Parameters.AddWithValue("@id", id);
+                cmd.ExecuteNonQuery();
+                SqlDataAdapter da = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                da.Fill(dt);
+                if (dt.Rows[0]["protection"].ToString() == "Secured")
+                {
+                    Session["id"] = id;
+                    Session["delete"] = "delete";
+
+                    Response.Redirect("Secured.aspx");
+                }
+                else
+                {
+                    SqlCommand cmd1 = new SqlCommand("DELETE FROM document WHERE Id = @id", con);
+                    cmd1.Parameters.AddWithValue("@id", id);
+                    cmd1.ExecuteNonQuery();
+                    con.Close();
+                    view();
+                }
             }
         }
 
@@ -194,48 +200,50 @@ namespace rentals
         {
             int id = Convert.ToInt32((sender as LinkButton).CommandArgument);
 
-            SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString);
-            con.Open();
-
-            SqlCommand cmd = new SqlCommand("SELECT protection FROM document WHERE Id = @id", con);
-            cmd.Parameters.AddWithValue("@id", id);
-            cmd.ExecuteNonQuery();
-            SqlDataAdapter da = new SqlDataAdapter(cmd);
-            DataTable dt = new DataTable();
-            da.Fill(dt);
-            if (dt.Rows[0]["protection"].ToString() == "Secured")
+            using (SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["rentals"].ConnectionString))
             {
-                Session["id"] = id;
-                Session["view"] = "view";
-                Response.Redirect("Secured.aspx");
-            }
-            else
-            {
-                SqlCommand cmd1 = new SqlCommand("SELECT * FROM document WHERE Id = @id", con);
-                cmd1.Parameters.AddWithValue("@id", id);
-                cmd1.ExecuteNonQuery();
-                SqlDataAdapter da1 = new SqlDataAdapter(cmd1);
-                DataTable dt1 = new DataTable();
-                da1.Fill(dt1);
-                byte[] bytes = (byte[])dt1.Rows[0]["data"];
-                string fileName = dt1.Rows[0]["file_name"].ToString();
+                con.Open();
 
-                try
+                SqlCommand cmd = new SqlCommand("SELECT protection FROM document WHERE Id = @id", con);
+                cmd.Parameters.AddWithValue("@id", id);
+                cmd.ExecuteNonQuery();
+                SqlDataAdapter da = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                da.Fill(dt);
+                if (dt.Rows[0]["protection"].ToString() == "Secured")
                 {
-                    // Write the file to the working directory
-                    using (FileStream stream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                    Session["id"] = id;
+                    Session["view"] = "view";
+                    Response.Redirect("Secured.aspx");
+                }
+                else
+                {
+                    SqlCommand cmd1 = new SqlCommand("SELECT * FROM document WHERE Id = @id", con);
+                    cmd1.Parameters.AddWithValue("@id", id);
+                    cmd1.ExecuteNonQuery();
+                    SqlDataAdapter da1 = new SqlDataAdapter(cmd1);
+                    DataTable dt1 = new DataTable();
+                    da1.Fill(dt1);
+                    byte[] bytes = (byte[])dt1.Rows[0]["data"];
+                    string fileName = dt1.Rows[0]["file_name"].ToString();
+
+                    try
                     {
-                        stream.Write(bytes, 0, bytes.Length);
+                        // Write the file to the working directory
+                        using (FileStream stream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                        {
+                            stream.Write(bytes, 0, bytes.Length);
+                        }
                     }
-                }
-                catch (UnauthorizedAccessException)
-                {
-                }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
 
-                // Open the file using the default associated application
-                Process.Start(fileName);
+                    // Open the file using the default associated application
+                    Process.Start(fileName);
+                }
+                con.Close();
             }
-            con.Close();
         }
     }
 }
