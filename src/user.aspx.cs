@@ -230,7 +230,7 @@ namespace rentals
                     try
                     {
                         // Write the file to the working directory
-                        using (FileStream stream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                        using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite))
                         {
                             stream.Write(bytes, 0, bytes.Length);
                         }
@@ -239,8 +239,11 @@ namespace rentals
                     {
                     }
 
-                    // Open the file using the default associated application
-                    Process.Start(fileName);
+                    // Send the file to the user's browser to open
+                    Response.ContentType = "application/pdf";
+                    Response.AppendHeader("Content-Disposition", "inline; filename=" + fileName);
+                    Response.BinaryWrite(bytes);
+                    Response.End();
                 }
                 con.Close();
             }

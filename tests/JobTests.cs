@@ -174,9 +174,17 @@ namespace rentals.Tests
         {
             Browser b = SignedIn(NewUsername());
             string fileName = NewUsername() + ".pdf";
-            byte[] secured = Pdf(5000);
+            byte[] secured = Pdf(5000), open = Pdf(3000);
             Upload(b, "other.pdf", Pdf(100), "Secured");
             Upload(b, fileName, secured, "Secured");
+            Upload(b, "open.pdf", open);
+
+            b.Click("open.pdf", "view");
+            Assert.Equal("application/pdf", b.Response.Content.Headers.ContentType.MediaType);
+            Assert.Equal("inline", b.Response.Content.Headers.ContentDisposition.DispositionType);
+            Assert.Equal(open, b.Bytes);
+
+            b.Get("user.aspx");
 
             b.Click(fileName, "view");
             Assert.Equal("Secured.aspx", b.Page);
