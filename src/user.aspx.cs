@@ -82,7 +82,7 @@ namespace rentals
                 try
                 {
                     //check file type
-                    if(ext == ".pdf")
+                    if(ext.ToLower() == ".pdf")
                     {
                         type = "application/pdf";
                     }
