@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 using System.Configuration;
 using System.Data;
 using System.IO;
-using System.Diagnostics;
 
 namespace rentals
 {
