@@ -100,7 +100,7 @@ namespace rentals
                             cmd.Parameters.AddWithValue("@userid", userid.Text);
                             cmd.Parameters.Add("@Name", SqlDbType.VarChar).Value = filename;
                             cmd.Parameters.Add("@type", SqlDbType.VarChar).Value = type;
-                            cmd.Parameters.AddWithValue("@protection", RadioButtonList1.SelectedItem.Value.ToString());
+                            cmd.Parameters.AddWithValue("@protection", RadioButtonList1.SelectedItem.Value);
                             cmd.Parameters.Add("@Data", SqlDbType.Binary).Value = bytes;
                             cmd.ExecuteNonQuery();
                         }
@@ -116,7 +116,7 @@ namespace rentals
                 }
                 catch(Exception ex)
                 {
-                    Label1.Text = "Error: " + ex.Message.ToString();
+                    Label1.Text = "Error: " + ex.Message;
                 }
                 view();
             }
